@@ -86,7 +86,7 @@ public class HUDScript : MonoBehaviour
     string distUnit2;
     float speedUnit;
     float boostTypeConstant;
-    void Start()
+    public void Start()
     {
         if (target)
         {
