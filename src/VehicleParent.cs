@@ -65,6 +65,7 @@ public class VehicleParent : MonoBehaviour {
 	private float takeOffHeight;
 
 	public virtual void Start (){
+		takeOffHeight = transform.position.y;
 		if(hasEngine && engine) engine.Play();
 	}
 

@@ -190,13 +190,13 @@ namespace UnityEngine
 
 		// A ray down from the wheel; on the ground a spring holds the body up, the motor pushes it
 		// along the steered wheel, brakes slow it and grip resists sliding, within the friction limit.
-		internal void Step(float dt, int wheelsOnBody)
+		internal KeyValuePair<Vector3, Vector3> Step(float dt, int wheelsOnBody)
 		{
 			Rigidbody body = attachedRigidbody;
 			Vector3 down = -transform.up, pos = transform.position;
 			RaycastHit hit;
 			isGrounded = Physics.Cast(new Ray(pos, down), out hit, suspensionDistance + radius, body);
-			if (!isGrounded) { ground = new WheelHit(); rpm = Mathf.Lerp(rpm, motorTorque, 0.05f); return; }
+			if (!isGrounded) { ground = new WheelHit(); rpm = Mathf.Lerp(rpm, motorTorque, 0.05f); return new KeyValuePair<Vector3, Vector3>(Vector3.zero, pos); }
 			float m = body.mass / wheelsOnBody, k = m * -Physics.gravity.y / (suspensionDistance * 0.5f);
 			Rigidbody other = hit.collider.attachedRigidbody;
 			Vector3 v = body.GetPointVelocity(pos) - (other != null ? other.GetPointVelocity(hit.point) : Vector3.zero);
@@ -207,11 +207,12 @@ namespace UnityEngine
 			float vf = Vector3.Dot(v, fwd), vs = Vector3.Dot(v, side);
 			float brake = Mathf.Min(brakeTorque / radius, Mathf.Abs(vf) * m / dt) * -Mathf.Sign(vf);
 			float fl = motorTorque / radius + brake, fs = -vs * m / dt;
-			float limit = load * 1.2f, total = Mathf.Sqrt(fl * fl + fs * fs);
-			if (total > limit) { fl *= limit / total; fs *= limit / total; }
-			body.Apply((-down * load + fwd * fl + side * fs) * dt, pos);
+			float limit = load * 1.2f, total = Mathf.Sqrt(fl * fl + fs * fs), speed = Mathf.Sqrt(vf * vf + vs * vs);
+			if (brakeTorque / radius > limit && speed > 0.5f) { fl = -limit * vf / speed; fs = -limit * vs / speed; } // locked: slides
+			else if (total > limit) { fl *= limit / total; fs *= limit / total; }
 			rpm = vf / (2 * Mathf.PI * radius) * 60;
 			ground = new WheelHit { point = hit.point, normal = hit.normal, collider = hit.collider, sidewaysSlip = vs, forwardSlip = vf - rpm };
+			return new KeyValuePair<Vector3, Vector3>((-down * load + fwd * fl + side * fs) * dt, pos);
 		}
 	}
 
@@ -256,7 +257,7 @@ namespace UnityEngine
 			foreach (var b in bodies)
 			{
 				var wheels = b.gameObject.GetComponentsInChildren<WheelCollider>().Where(w => colliders.Contains(w)).ToList();
-				foreach (var w in wheels) w.Step(dt, wheels.Count);
+				foreach (var impulse in wheels.Select(w => w.Step(dt, wheels.Count)).ToList()) b.Apply(impulse.Key, impulse.Value);
 			}
 			var contacts = new List<Contact>();
 			foreach (var b in bodies)
