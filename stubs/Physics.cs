@@ -206,7 +206,8 @@ namespace UnityEngine
 			Vector3 side = Vector3.Cross(hit.normal, fwd);
 			float vf = Vector3.Dot(v, fwd), vs = Vector3.Dot(v, side);
 			float brake = Mathf.Min(brakeTorque / radius, Mathf.Abs(vf) * m / dt) * -Mathf.Sign(vf);
-			float fl = motorTorque / radius + brake, fs = -vs * m / dt;
+			float roll = Mathf.Min(Mathf.Abs(vf) * m / dt, load * 0.03f) * -Mathf.Sign(vf);
+			float fl = motorTorque / radius + brake + roll, fs = -vs * m / dt;
 			float limit = load * 1.2f, total = Mathf.Sqrt(fl * fl + fs * fs), speed = Mathf.Sqrt(vf * vf + vs * vs);
 			if (brakeTorque / radius > limit && speed > 0.5f) { fl = -limit * vf / speed; fs = -limit * vs / speed; } // locked: slides
 			else if (total > limit) { fl *= limit / total; fs *= limit / total; }
