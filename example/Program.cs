@@ -81,9 +81,9 @@ public static class Host
 			for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
 			{
 				foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-					if (Simple(f.FieldType)) values.Add(f.Name + "=" + f.GetValue(c));
+					if (Simple(f.FieldType)) values.Add(f.Name + "=" + Value(f.GetValue(c)));
 				foreach (var p in t.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-					if (Simple(p.PropertyType) && p.GetIndexParameters().Length == 0) values.Add(p.Name + "=" + p.GetValue(c));
+					if (Simple(p.PropertyType) && p.GetIndexParameters().Length == 0) values.Add(p.Name + "=" + Value(p.GetValue(c)));
 			}
 			o.AppendLine("  " + c.GetType().Name + ": " + string.Join(", ", values));
 		}
@@ -91,7 +91,13 @@ public static class Host
 
 	static bool Simple(Type t)
 	{
-		return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color);
+		return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color) || t == typeof(Mesh);
+	}
+
+	static string Value(object v)
+	{
+		var mesh = v as Mesh;
+		return mesh != null ? mesh.vertices.Length + " vertices" : v + "";
 	}
 }
 

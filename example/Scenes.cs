@@ -56,13 +56,13 @@ public static class Scenes
 	static void FinalTrack()
 	{
 		Box("Ground", new Vector3(0, -0.5f, 150), new Vector3(300, 1, 800), Quaternion.identity);
-		Box("Road", new Vector3(0, -0.05f, 150), new Vector3(10, 0.1f, 600), Quaternion.identity);
-		var water = Box("Water", new Vector3(0, 0, 80), new Vector3(10, 1, 20), Quaternion.identity);
+		Box("Road", new Vector3(0, -0.04f, 150), new Vector3(10, 0.1f, 600), Quaternion.identity);
+		var water = Box("Water", new Vector3(0, 0, 100), new Vector3(10, 1, 20), Quaternion.identity);
 		water.isTrigger = true;
 		water.gameObject.layer = 4;
 		Add<WaterScript>(water.gameObject, w => w.flow = new Vector3(1, 0, 0));
-		Box("Spikes", new Vector3(0, 0, 120), new Vector3(10, 0.1f, 2), Quaternion.identity).tag = "Spikes";
-		Box("Ramp", new Vector3(0, 0.76f, 170), new Vector3(8, 1, 12), Quaternion.Euler(-12, 0, 0));
+		Box("Spikes", new Vector3(0, 0, 140), new Vector3(10, 0.1f, 2), Quaternion.identity).tag = "Spikes";
+		Box("Ramp", new Vector3(0, 0.76f, 190), new Vector3(8, 1, 12), Quaternion.Euler(-12, 0, 0));
 
 		var cam = Make("Main Camera", null, new Vector3(0, 3, -8));
 		Add<Camera>(cam);
@@ -151,20 +151,20 @@ public static class Scenes
 			var col = Make("wheelcol_" + side, car.transform, new Vector3(i % 2 == 0 ? -0.85f : 0.85f, 0, front ? 1.3f : -1.3f));
 			var wheelCol = vehicle.wheels[i] = Add<WheelCollider>(col, w => { w.radius = 0.35f; w.suspensionDistance = 0.3f; });
 			var visual = Make("wheel_" + side, col.transform, new Vector3(0, -0.15f, 0));
-			var sparks = Make("sparks", visual.transform, Vector3.zero);
+			var sparks = Make("sparks_" + side, visual.transform, Vector3.zero);
 			Add<SparkScript>(sparks);
 			Add<CarWheelScript>(visual, w =>
 			{
 				w.wheelCol = wheelCol;
 				w.car = car.transform;
 				w.tire = Make("tire", visual.transform, Vector3.zero).transform;
-				w.screech = Sound("screech", visual.transform);
-				w.hitSnd = Sound("hitSound", visual.transform);
-				w.popSound = Sound("popSound", visual.transform);
+				w.screech = Sound("screech_" + side, visual.transform);
+				w.hitSnd = Sound("hitSound_" + side, visual.transform);
+				w.popSound = Sound("popSound_" + side, visual.transform);
 				w.tireSnd = new[] { new AudioClip { name = "tire hit 1" }, new AudioClip { name = "tire hit 2" } };
 				w.rimSnd = new AudioClip { name = "rim hit" };
 				w.rimScrape = new AudioClip { name = "rim scrape" };
-				w.spark = Add<ParticleSystem>(Make("spark", sparks.transform, Vector3.zero));
+				w.spark = Add<ParticleSystem>(Make("spark_" + side, sparks.transform, Vector3.zero));
 			});
 			Func<string, int, CapsuleCollider> capsule = (n, direction) =>
 			{

@@ -64,7 +64,8 @@ namespace UnityEngine
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		NQ Num { get { return new NQ(x, y, z, w); } }
-		static Quaternion Q(NQ q) { q = NQ.Normalize(q); return new Quaternion(q.X, q.Y, q.Z, q.W); }
+		static Quaternion Q(NQ q) { q = q.LengthSquared() > 0 ? NQ.Normalize(q) : NQ.Identity; return new Quaternion(q.X, q.Y, q.Z, q.W); }
+		internal Quaternion normalized { get { return Q(Num); } }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{

@@ -146,7 +146,7 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = value.normalized; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 		public Vector3 position
@@ -157,7 +157,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentT != null ? parentT.rotation * localRot : localRot; }
-			set { localRot = parentT != null ? Quaternion.Inverse(parentT.rotation) * value : value; }
+			set { localRot = parentT != null ? Quaternion.Inverse(parentT.rotation) * value : value.normalized; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }

@@ -209,9 +209,10 @@ namespace UnityEngine
 			float roll = Mathf.Min(Mathf.Abs(vf) * m / dt, load * 0.03f) * -Mathf.Sign(vf);
 			float fl = motorTorque / radius + brake + roll, fs = -vs * m / dt;
 			float limit = load * 1.2f, total = Mathf.Sqrt(fl * fl + fs * fs), speed = Mathf.Sqrt(vf * vf + vs * vs);
-			if (brakeTorque / radius > limit && speed > 0.5f) { fl = -limit * vf / speed; fs = -limit * vs / speed; } // locked: slides
+			bool locked = brakeTorque / radius > limit && speed > 0.5f;
+			if (locked) { fl = -limit * vf / speed; fs = -limit * vs / speed; } // slides
 			else if (total > limit) { fl *= limit / total; fs *= limit / total; }
-			rpm = vf / (2 * Mathf.PI * radius) * 60;
+			rpm = locked ? 0 : vf / (2 * Mathf.PI * radius) * 60;
 			ground = new WheelHit { point = hit.point, normal = hit.normal, collider = hit.collider, sidewaysSlip = vs, forwardSlip = vf - rpm };
 			return new KeyValuePair<Vector3, Vector3>((-down * load + fwd * fl + side * fs) * dt, pos);
 		}

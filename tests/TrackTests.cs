@@ -165,7 +165,7 @@ public class TrackTests
 		Assert.Equal(0, car.tempScore);
 
 		// straight over the ramp from just before it
-		car.transform.position = new Vector3(0, 0.5f, 140);
+		car.transform.position = new Vector3(0, 0.5f, 160);
 		car.transform.rotation = Quaternion.identity;
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
 		float score = car.score;
@@ -182,7 +182,7 @@ public class TrackTests
 		Play.Track();
 		var car = Car();
 		car.boostType = 1;
-		car.transform.position = new Vector3(0, 0.5f, 140);
+		car.transform.position = new Vector3(0, 0.5f, 160);
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
 		Play.Run("axis Accel 1", "frames 100");
 		Assert.True(car.tempBoost > 0);
@@ -190,7 +190,7 @@ public class TrackTests
 		Assert.Equal(1, car.boostChain);
 		Assert.Equal(0, car.tempBoost);
 
-		car.transform.position = new Vector3(0, 0.5f, 140);
+		car.transform.position = new Vector3(0, 0.5f, 160);
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
 		Play.Run("frames 100");
 		Assert.True(car.tempScore > 0);
