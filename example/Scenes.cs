@@ -83,6 +83,56 @@ public static class Scenes
 			c.hud = hud.transform;
 			c.tireMarkObject = mark.transform;
 		});
+
+		// Waypoints in a loop around the start, the first just behind the player; the computer cars
+		// start on the line to it, the suv's ray on the player's rearcol and the long one's on the
+		// suv's rearcol.
+		var waypoints = new[] { Waypoint("next_target_2", -1.8f, -8.6f), Waypoint("next_target_3", 25, 40), Waypoint("next_target_1", -25, 40) };
+		var wreck = Engine.Prefab(Make("wreck", null, Vector3.zero));
+		var mgun = Projectile("mgun", 1, 0.1f);
+		var rocket = Projectile("rl_bullet", 20, 0.2f);
+		Vector3 line = new Vector3(0.3162f, 0, 0.9487f);
+		ComputerCar("computer suv", new Vector3(-5.6f, 0.95f, -20), line, 10, mgun, waypoints, wreck);
+		ComputerCar("computer long car", new Vector3(-5.6f, 0.95f, -20) - line * 30, line, 12, rocket, waypoints, wreck);
+	}
+
+	static Transform Waypoint(string name, float x, float z)
+	{
+		var b = Box(name, new Vector3(x, 1, z), new Vector3(4, 4, 4), Quaternion.identity);
+		b.isTrigger = true;
+		return b.transform;
+	}
+
+	static GameObject Projectile(string name, float mass, float width)
+	{
+		var shot = Engine.Prefab(Make(name, null, Vector3.zero));
+		Add<Rigidbody>(shot, r => r.mass = mass);
+		Add<BoxCollider>(shot, b => b.size = new Vector3(width, width, width * 3));
+		Add<AudioSource>(shot);
+		Add<bullet_sript>(shot, b => { b.ShotClip = new AudioClip { name = name + " shot" }; b.ImpactClip = new AudioClip { name = name + " impact" }; });
+		return shot;
+	}
+
+	// A computer car: body, frontcol and rearcol, a NavMeshAgent steered by sample_agent, and
+	// EnemyCarController firing from two spawn points with a power bar.
+	static void ComputerCar(string name, Vector3 position, Vector3 heading, float speed, GameObject shot, Transform[] waypoints, GameObject wreck)
+	{
+		var car = Make(name, null, position);
+		car.transform.rotation = Quaternion.LookRotation(heading);
+		Add<Rigidbody>(car, r => { r.mass = 1000; r.isKinematic = true; });
+		Add<BoxCollider>(car, b => { b.center = new Vector3(0, -0.1f, 0); b.size = new Vector3(1.8f, 0.7f, 4.2f); });
+		foreach (var end in new[] { "frontcol", "rearcol" })
+			Add<BoxCollider>(Make(end, car.transform, new Vector3(0, 0, end == "frontcol" ? 2.3f : -2.3f)), b => b.size = new Vector3(1.6f, 0.5f, 0.4f));
+		Add<NavMeshAgent>(car, a => { a.speed = speed; a.acceleration = 0; });
+		Add<sample_agent>(car, a => { a.target1 = waypoints[0]; a.target2 = waypoints[1]; a.target3 = waypoints[2]; a.WreckagePrefab = wreck; });
+		Add<EnemyCarController>(car, e =>
+		{
+			e.fire1 = e.fire2 = shot;
+			e.FireSpawnPoint1 = Make("fire point 1", car.transform, new Vector3(-0.5f, -0.2f, 3.2f));
+			e.FireSpawnPoint2 = Make("fire point 2", car.transform, new Vector3(0.5f, -0.2f, 3.2f));
+			e.PowerBar = Make("PowerBar", car.transform, new Vector3(0, 1.5f, 0));
+			e.PowerBar.transform.localScale = new Vector3(0.5f, 0.1f, 0.1f);
+		});
 	}
 
 	static GameObject Hud()

@@ -43,18 +43,23 @@ namespace UnityEngine
 		public float mass = 1;
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public bool isKinematic, useGravity = true;
+		internal int still;
+		internal Vector3 restPosition;
 
 		internal Vector3 WorldCenter { get { return transform.TransformPoint(centerOfMass); } }
 		internal bool Dynamic { get { return !isKinematic && gameObject.InScene && gameObject.activeInHierarchy; } }
 
 		// Inverse inertia of a solid box the size of the colliders on the body's own object.
+		Vector3? inverseInertia;
 		internal Vector3 InverseInertia
 		{
 			get
 			{
+				if (inverseInertia != null) return inverseInertia.Value;
 				var box = gameObject.components.OfType<Collider>().FirstOrDefault(c => !(c is WheelCollider));
 				Vector3 s = box != null ? box.LocalSize : Vector3.one;
-				return new Vector3(12 / (mass * (s.y * s.y + s.z * s.z)), 12 / (mass * (s.x * s.x + s.z * s.z)), 12 / (mass * (s.x * s.x + s.y * s.y)));
+				inverseInertia = new Vector3(12 / (mass * (s.y * s.y + s.z * s.z)), 12 / (mass * (s.x * s.x + s.z * s.z)), 12 / (mass * (s.x * s.x + s.y * s.y)));
+				return inverseInertia.Value;
 			}
 		}
 		internal Vector3 Solve(Vector3 torque)
@@ -113,27 +118,21 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool Overlaps(Bounds b, float margin)
-		{
-			Bounds a = bounds;
-			for (int i = 0; i < 3; i++) if (Mathf.Abs(a.center[i] - b.center[i]) > a.extents[i] + b.extents[i] + margin) return false;
-			return true;
-		}
-
 		// Depth of a world point inside the box (negative: its distance outside, within margin) and
 		// the outward normal of the nearest face.
 		internal bool Inside(Vector3 p, float margin, out Vector3 normal, out float depth)
 		{
 			Vector3 l = transform.InverseTransformPoint(p) - LocalCenter, h = LocalSize / 2;
 			normal = Vector3.zero; depth = 1e9f;
+			int axis = 0;
 			for (int i = 0; i < 3; i++)
 			{
-				Vector3 face = l; face[i] = l[i] >= 0 ? h[i] : -h[i];
-				Vector3 delta = transform.TransformPoint(face + LocalCenter) - p;
-				float d = delta.magnitude * (Mathf.Abs(l[i]) <= h[i] ? 1 : -1);
+				float d = h[i] - Mathf.Abs(l[i]); // colliders are not scaled
 				if (d < -margin) return false;
-				if (d < depth) { depth = d; Vector3 n = Vector3.zero; n[i] = l[i] >= 0 ? 1 : -1; normal = transform.TransformDirection(n).normalized; }
+				if (d < depth) { depth = d; axis = i; }
 			}
+			Vector3 n = Vector3.zero; n[axis] = l[axis] >= 0 ? 1 : -1;
+			normal = transform.TransformDirection(n).normalized;
 			return true;
 		}
 
@@ -243,44 +242,73 @@ namespace UnityEngine
 			foreach (var c in colliders)
 			{
 				RaycastHit h;
-				if (c.Solid && (ignore == null || c.attachedRigidbody != ignore) && c.Raycast(ray, out h, maxDistance) && h.distance < hit.distance) hit = h;
+				if (c.Solid && (ignore == null || owners[c] != ignore) && c.Raycast(ray, out h, maxDistance) && h.distance < hit.distance) hit = h;
 			}
 			return hit.collider != null;
 		}
 
-		struct Contact { public Rigidbody body, other; public Collider mine, theirs; public Vector3 point, normal; public float gap; }
+		class Contact
+		{
+			public Rigidbody body, other;
+			public Collider mine, theirs;
+			public Vector3 point, normal;
+			public float gap, k;
+		}
+
+		static Dictionary<Collider, Bounds> boxes;
+		static Dictionary<Collider, Rigidbody> owners;
+
+		static bool Asleep(Collider c) { Rigidbody r; return owners.TryGetValue(c, out r) && r != null && r.still >= 30; }
+
+		static bool Overlap(Bounds a, Bounds b, float margin)
+		{
+			for (int i = 0; i < 3; i++) if (Mathf.Abs(a.center[i] - b.center[i]) > a.extents[i] + b.extents[i] + margin) return false;
+			return true;
+		}
 
 		internal static void Step(float dt)
 		{
 			colliders = Live();
-			var bodies = colliders.Select(c => c.attachedRigidbody).Concat(Engine.objects.Select(o => o.GetComponent<Rigidbody>()))
-				.Where(b => b != null && b.Dynamic).Distinct().ToList();
-			foreach (var b in bodies) if (b.useGravity) b.velocity += gravity * dt;
-			foreach (var b in bodies)
-			{
-				var wheels = b.gameObject.GetComponentsInChildren<WheelCollider>().Where(w => colliders.Contains(w)).ToList();
-				foreach (var impulse in wheels.Select(w => w.Step(dt, wheels.Count)).ToList()) b.Apply(impulse.Key, impulse.Value);
-			}
+			boxes = colliders.ToDictionary(c => c, c => c.bounds);
+			owners = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
+			var solids = colliders.Where(c => c.Solid).ToList();
+			var bodies = owners.Values.Where(b => b != null && b.Dynamic).Distinct().ToList();
+			var wheelsOf = bodies.ToDictionary(b => b, b => colliders.OfType<WheelCollider>().Where(w => owners[w] == b).ToList());
+			// A body that has lain still for a while sleeps until something moves it.
+			foreach (var b in bodies) if (b.velocity != Vector3.zero || b.transform.position != b.restPosition) b.still = System.Math.Min(b.still, 29);
+			var awake = bodies.Where(b => b.still < 30).ToList();
+			foreach (var b in awake) if (b.useGravity) b.velocity += gravity * dt;
+			foreach (var b in awake)
+				foreach (var impulse in wheelsOf[b].Select(w => w.Step(dt, wheelsOf[b].Count)).ToList()) b.Apply(impulse.Key, impulse.Value);
 			var contacts = new List<Contact>();
-			foreach (var b in bodies)
-				foreach (var mine in colliders.Where(c => c.Solid && c.attachedRigidbody == b))
-					foreach (Vector3 p in mine.Corners())
+			var solidsOf = solids.ToLookup(c => owners[c]);
+			foreach (var b in awake)
+			{
+				var mine = solidsOf[b].ToList();
+				if (mine.Count == 0) continue;
+				float reachBy = (b.velocity.magnitude + b.angularVelocity.magnitude * 5) * dt + 0.1f;
+				var near = solids.Where(t => owners[t] != b && mine.Any(m => Overlap(boxes[m], boxes[t], reachBy))).ToList();
+				foreach (var m in mine)
+					foreach (Vector3 p in m.Corners())
 					{
 						Vector3 move = b.GetPointVelocity(p) * dt;
 						var reach = new Bounds { center = p + move / 2, extents = new Vector3(Mathf.Abs(move.x), Mathf.Abs(move.y), Mathf.Abs(move.z)) / 2 };
-						foreach (var theirs in colliders)
+						foreach (var theirs in near)
 						{
-							if (!theirs.Solid || theirs.attachedRigidbody == b || !theirs.Overlaps(reach, 0.05f)) continue;
+							if (!Overlap(boxes[theirs], reach, 0.05f)) continue;
 							Vector3 n; float depth; RaycastHit h;
 							if (theirs.Inside(p, 0.02f, out n, out depth))
-								contacts.Add(new Contact { body = b, other = theirs.attachedRigidbody, mine = mine, theirs = theirs, point = p, normal = n, gap = -depth });
+								contacts.Add(new Contact { body = b, other = owners[theirs], mine = m, theirs = theirs, point = p, normal = n, gap = Mathf.Min(0, -depth) });
 							else if (move.magnitude > 0.02f && theirs.Raycast(new Ray(p, move), out h, move.magnitude))
-								contacts.Add(new Contact { body = b, other = theirs.attachedRigidbody, mine = mine, theirs = theirs, point = p, normal = h.normal, gap = h.distance });
+								contacts.Add(new Contact { body = b, other = owners[theirs], mine = m, theirs = theirs, point = p, normal = h.normal, gap = h.distance });
 						}
 					}
-			for (int iteration = 0; iteration < 6; iteration++)
+			}
+			foreach (var c in contacts) c.k = 1 / c.body.mass + (c.other != null && c.other.Dynamic ? 1 / c.other.mass : 0);
+			for (int iteration = 0; iteration < 4; iteration++)
 				foreach (var c in contacts) Resolve(c, dt);
-			foreach (var b in bodies)
+			var byBody = contacts.ToLookup(c => c.body);
+			foreach (var b in awake)
 			{
 				Vector3 center = b.WorldCenter, w = b.angularVelocity;
 				Quaternion turn = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w);
@@ -288,14 +316,18 @@ namespace UnityEngine
 				b.transform.rotation = turn * b.transform.rotation;
 				b.angularVelocity *= 1 - 0.5f * dt;
 				Vector3 correction = Vector3.zero;
-				foreach (var c in contacts.Where(c => c.body == b && c.gap < 0))
+				foreach (var c in byBody[b].Where(c => c.gap < 0))
 				{
 					float need = -c.gap - Vector3.Dot(correction, c.normal);
 					if (need > 0) correction += c.normal * need * (c.other != null && c.other.Dynamic ? 0.5f : 1);
 				}
 				b.transform.position += correction;
+				bool resting = wheelsOf[b].Count == 0 && b.velocity.sqrMagnitude < 0.04f && b.angularVelocity.sqrMagnitude < 0.09f && byBody[b].Any();
+				b.still = resting ? b.still + 1 : 0;
+				if (b.still >= 30) { b.velocity = b.angularVelocity = Vector3.zero; b.restPosition = b.transform.position; }
 			}
 			var now = new HashSet<(Collider, Collider)>(contacts.Select(c => Pair(c.mine, c.theirs)));
+			foreach (var pair in touching) if (Asleep(pair.Item1) || Asleep(pair.Item2)) now.Add(pair);
 			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
 			{
 				Send(pair.Item1, "OnCollisionEnter", new Collision { gameObject = Owner(pair.Item2), collider = pair.Item2 });
@@ -305,31 +337,21 @@ namespace UnityEngine
 			Triggers();
 		}
 
+		// One pass of sequential impulses on the bodies' motion (contacts do not turn them): no
+		// approach along the normal (within the gap a sweep left), sliding friction up to 0.6 of the
+		// normal impulse.
 		static void Resolve(Contact c, float dt)
 		{
-			Rigidbody other = c.other != null && c.other.Dynamic ? c.other : null;
-			Vector3 v = c.body.GetPointVelocity(c.point) - (c.other != null ? c.other.GetPointVelocity(c.point) : Vector3.zero);
+			Rigidbody a = c.body, b = c.other != null && c.other.Dynamic ? c.other : null;
+			Vector3 v = a.velocity - (c.other != null ? c.other.velocity : Vector3.zero);
 			float vn = Vector3.Dot(v, c.normal), allowed = -Mathf.Max(0, c.gap) / dt;
 			if (vn >= allowed) return;
-			float k = Effective(c.body, c.point, c.normal) + (other != null ? Effective(other, c.point, c.normal) : 0);
-			float j = (allowed - vn) / k;
+			float j = (allowed - vn) / c.k;
 			Vector3 tangent = v - c.normal * vn;
 			float vt = tangent.magnitude;
-			Vector3 impulse = c.normal * j;
-			if (vt > 1e-4f)
-			{
-				Vector3 t = tangent / vt;
-				float kt = Effective(c.body, c.point, t) + (other != null ? Effective(other, c.point, t) : 0);
-				impulse -= t * Mathf.Min(vt / kt, 0.6f * j);
-			}
-			c.body.Apply(impulse, c.point);
-			if (other != null) other.Apply(-impulse, c.point);
-		}
-
-		static float Effective(Rigidbody b, Vector3 p, Vector3 n)
-		{
-			Vector3 r = p - b.WorldCenter;
-			return 1 / b.mass + Vector3.Dot(n, Vector3.Cross(b.Solve(Vector3.Cross(r, n)), r));
+			Vector3 impulse = c.normal * j - (vt > 1e-3f ? tangent / vt * Mathf.Min(vt / c.k, 0.6f * j) : Vector3.zero);
+			a.velocity += impulse / a.mass;
+			if (b != null) b.velocity -= impulse / b.mass;
 		}
 
 		static (Collider, Collider) Pair(Collider a, Collider b) { return a.order < b.order ? (a, b) : (b, a); }
@@ -348,7 +370,7 @@ namespace UnityEngine
 			var now = new HashSet<(Collider, Collider)>();
 			foreach (var t in colliders.Where(c => c.isTrigger && c))
 				foreach (var c in colliders)
-					if (c != t && c && t && (c.attachedRigidbody == null || c.attachedRigidbody != t.attachedRigidbody) && !now.Contains(Pair(t, c)) && t.Overlaps(c.bounds, 0))
+					if (c != t && c && t && (owners[c] == null || owners[c] != owners[t]) && !now.Contains(Pair(t, c)) && Overlap(boxes[t], boxes[c], 0))
 					{
 						var pair = Pair(t, c);
 						now.Add(pair);

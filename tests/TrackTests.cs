@@ -65,7 +65,7 @@ public class TrackTests
 	[Fact]
 	public void ManualGearsShiftOnlyWithTheButtons()
 	{
-		Play.Track(1205, 75, "click 100 420", "frames 1");
+		Play.Track(1205, 75, false, "click 100 420", "frames 1");
 		var car = Car();
 		Assert.False(car.autoShift);
 		Play.Run("axis Accel 1", "frames 60");
@@ -142,7 +142,7 @@ public class TrackTests
 	[Fact]
 	public void HudShowsMetricUnitsAndResizes()
 	{
-		Play.Track(1205, 75, "click 100 660", "frames 1");
+		Play.Track(1205, 75, false, "click 100 660", "frames 1");
 		Play.Run("axis Accel 1", "frames 120");
 		Assert.Equal(Mathf.Round(Car().forwardSpeed * 3.599f).ToString(), Text("speedometer"));
 		Play.Run("click 89.6 170", "frames 1");
@@ -168,8 +168,9 @@ public class TrackTests
 		car.transform.position = new Vector3(0, 0.5f, 160);
 		car.transform.rotation = Quaternion.identity;
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
+		car.rigidbody.angularVelocity = Vector3.zero;
 		float score = car.score;
-		Play.Run("axis Accel 1", "frames 90");
+		Play.Run("axis Accel 1", "frames 105");
 		Assert.False(car.oneGrounded);
 		Assert.StartsWith("Jump: ", Text("stuntScore"));
 		Play.Run("frames 120");
@@ -184,7 +185,7 @@ public class TrackTests
 		car.boostType = 1;
 		car.transform.position = new Vector3(0, 0.5f, 160);
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
-		Play.Run("axis Accel 1", "frames 100");
+		Play.Run("axis Accel 1", "frames 105");
 		Assert.True(car.tempBoost > 0);
 		Play.Run("frames 120");
 		Assert.Equal(1, car.boostChain);
@@ -192,7 +193,7 @@ public class TrackTests
 
 		car.transform.position = new Vector3(0, 0.5f, 160);
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
-		Play.Run("frames 100");
+		Play.Run("frames 105");
 		Assert.True(car.tempScore > 0);
 		car.transform.rotation = Quaternion.Euler(0, 0, 180);
 		Play.Run("frames 1");
