@@ -90,7 +90,7 @@ public static class Scenes
 		var waypoints = new[] { Waypoint("next_target_2", -1.8f, -8.6f), Waypoint("next_target_3", 25, 40), Waypoint("next_target_1", -25, 40) };
 		var wreck = Engine.Prefab(Make("wreck", null, Vector3.zero));
 		var mgun = Projectile("mgun", 1, 0.1f);
-		var rocket = Projectile("rl_bullet", 20, 0.2f);
+		var rocket = Projectile("rl_bullet", 5, 0.2f);
 		Vector3 line = new Vector3(0.3162f, 0, 0.9487f);
 		ComputerCar("computer suv", new Vector3(-5.6f, 0.95f, -20), line, 10, mgun, waypoints, wreck);
 		ComputerCar("computer long car", new Vector3(-5.6f, 0.95f, -20) - line * 30, line, 12, rocket, waypoints, wreck);

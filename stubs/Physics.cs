@@ -220,7 +220,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		static Dictionary<(Component, Component), (Collider, Collider)> touching = new Dictionary<(Component, Component), (Collider, Collider)>();
 		static HashSet<(Collider, Collider)> triggered = new HashSet<(Collider, Collider)>();
 		static List<Collider> colliders = new List<Collider>();
 
@@ -326,9 +326,11 @@ namespace UnityEngine
 				b.still = resting ? b.still + 1 : 0;
 				if (b.still >= 30) { b.velocity = b.angularVelocity = Vector3.zero; b.restPosition = b.transform.position; }
 			}
-			var now = new HashSet<(Collider, Collider)>(contacts.Select(c => Pair(c.mine, c.theirs)));
-			foreach (var pair in touching) if (Asleep(pair.Item1) || Asleep(pair.Item2)) now.Add(pair);
-			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
+			// One contact a pair of bodies (or body and fixed collider), however many colliders touch.
+			var now = new Dictionary<(Component, Component), (Collider, Collider)>();
+			foreach (var c in contacts) now[Pair(Part(c.mine), Part(c.theirs))] = (c.mine, c.theirs);
+			foreach (var pair in touching) if (Asleep(pair.Value.Item1) || Asleep(pair.Value.Item2)) now[pair.Key] = pair.Value;
+			foreach (var pair in now.Where(p => !touching.ContainsKey(p.Key)).Select(p => p.Value).ToList())
 			{
 				Send(pair.Item1, "OnCollisionEnter", new Collision { gameObject = Owner(pair.Item2), collider = pair.Item2 });
 				Send(pair.Item2, "OnCollisionEnter", new Collision { gameObject = Owner(pair.Item1), collider = pair.Item1 });
@@ -354,7 +356,8 @@ namespace UnityEngine
 			if (b != null) b.velocity -= impulse / b.mass;
 		}
 
-		static (Collider, Collider) Pair(Collider a, Collider b) { return a.order < b.order ? (a, b) : (b, a); }
+		static (T, T) Pair<T>(T a, T b) where T : Component { return a.order < b.order ? (a, b) : (b, a); }
+		static Component Part(Collider c) { return (Component)owners[c] ?? c; }
 		static GameObject Owner(Collider c) { var r = c.attachedRigidbody; return r != null ? r.gameObject : c.gameObject; }
 
 		// Sends a physics message to the collider's object and to its body's object.

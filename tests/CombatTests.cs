@@ -82,14 +82,14 @@ public class CombatTests
 	{
 		Play.Track(computerCars: true);
 		var car = Play.Get<VehicleParent>("suv(Clone)");
-		Shoot("computer suv", car.transform.position + Vector3.up * 0.9f);
+		Shoot("computer suv", car.transform.position + Vector3.up * 0.45f);
 		Assert.True(car.transform.position.y > 1.5f);
 		Assert.True(car.ignition);
 		for (int i = 0; i < 30 && car.ignition; i++)
 		{
 			car.transform.position = new Vector3(0, 0.5f, 0);
 			car.rigidbody.velocity = Vector3.zero;
-			Shoot("computer suv", car.transform.position + Vector3.up * 0.9f);
+			Shoot("computer suv", car.transform.position + Vector3.up * 0.45f);
 		}
 		Assert.False(car.ignition);
 		car.transform.position = new Vector3(40, 0.5f, 0);
