@@ -181,14 +181,16 @@ public static class Scenes
 	// driven with the e-brake).
 	static GameObject Car(string name)
 	{
-		var car = Engine.Prefab(Make(name, null, new Vector3(0, 0.5f, 0)));
-		Add<Rigidbody>(car, r => r.mass = 1000);
+		var car = Engine.Prefab(Make(name, null, new Vector3(0, 0.6f, 0)));
+		Add<Rigidbody>(car, r => r.mass = 1500);
 		Add<BoxCollider>(car, b => { b.center = new Vector3(0, 0.45f, 0); b.size = new Vector3(1.8f, 0.7f, 4.2f); });
 		var vehicle = Add<VehicleParent>(car);
 		Add<CarImpactForce>(car);
 		vehicle.norm = Make("norm", car.transform, Vector3.zero).transform;
 		vehicle.engine = Sound("engine", car.transform);
 		vehicle.hitSource = Sound("hit", car.transform);
+		vehicle.torque = 1400;
+		vehicle.brakeTorque = 4500;
 		vehicle.camForward = new Vector3(0, 1.1f, 0.4f);
 		vehicle.camBack = new Vector3(0, 1.1f, -0.4f);
 		foreach (var end in new[] { "frontcol", "rearcol" })
@@ -199,7 +201,7 @@ public static class Scenes
 			bool front = i < 2;
 			string side = (front ? "F" : "R") + (i % 2 == 0 ? "L" : "R");
 			var col = Make("wheelcol_" + side, car.transform, new Vector3(i % 2 == 0 ? -0.85f : 0.85f, 0, front ? 1.3f : -1.3f));
-			var wheelCol = vehicle.wheels[i] = Add<WheelCollider>(col, w => { w.radius = 0.35f; w.suspensionDistance = 0.3f; });
+			var wheelCol = vehicle.wheels[i] = Add<WheelCollider>(col, w => { w.radius = 0.45f; w.suspensionDistance = 0.3f; });
 			var visual = Make("wheel_" + side, col.transform, new Vector3(0, -0.15f, 0));
 			var sparks = Make("sparks_" + side, visual.transform, Vector3.zero);
 			Add<SparkScript>(sparks);
@@ -230,7 +232,7 @@ public static class Scenes
 				w.wideCol = capsule("wideCol", 2);
 				w.vertCol = capsule("vertCol", 1);
 				w.width = 0.15f;
-				w.poppedRadius = 0.25f;
+				w.poppedRadius = 0.3f;
 				w.rimWidth = 0.1f;
 			});
 		}

@@ -87,12 +87,12 @@ public class CombatTests
 		Assert.True(car.ignition);
 		for (int i = 0; i < 30 && car.ignition; i++)
 		{
-			car.transform.position = new Vector3(0, 0.5f, 0);
+			car.transform.position = new Vector3(0, 0.6f, 0);
 			car.rigidbody.velocity = Vector3.zero;
 			Shoot("computer suv", car.transform.position + Vector3.up * 0.45f);
 		}
 		Assert.False(car.ignition);
-		car.transform.position = new Vector3(40, 0.5f, 0);
+		car.transform.position = new Vector3(40, 0.6f, 0);
 		car.rigidbody.velocity = Vector3.zero;
 		Play.Run("axis Accel 1", "frames 120");
 		Assert.True(car.forwardSpeed < 0.5f);

@@ -165,7 +165,7 @@ public class TrackTests
 		Assert.Equal(0, car.tempScore);
 
 		// straight over the ramp from just before it
-		car.transform.position = new Vector3(0, 0.5f, 160);
+		car.transform.position = new Vector3(0, 0.6f, 160);
 		car.transform.rotation = Quaternion.identity;
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
 		car.rigidbody.angularVelocity = Vector3.zero;
@@ -183,7 +183,7 @@ public class TrackTests
 		Play.Track();
 		var car = Car();
 		car.boostType = 1;
-		car.transform.position = new Vector3(0, 0.5f, 160);
+		car.transform.position = new Vector3(0, 0.6f, 160);
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
 		Play.Run("axis Accel 1", "frames 105");
 		Assert.True(car.tempBoost > 0);
@@ -191,7 +191,7 @@ public class TrackTests
 		Assert.Equal(1, car.boostChain);
 		Assert.Equal(0, car.tempBoost);
 
-		car.transform.position = new Vector3(0, 0.5f, 160);
+		car.transform.position = new Vector3(0, 0.6f, 160);
 		car.rigidbody.velocity = new Vector3(0, 0, 25);
 		Play.Run("frames 105");
 		Assert.True(car.tempScore > 0);

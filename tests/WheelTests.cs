@@ -9,7 +9,7 @@ public class WheelTests
 	static void Place(float x, float z, float speed)
 	{
 		var car = Car();
-		car.transform.position = new Vector3(x, 0.5f, z);
+		car.transform.position = new Vector3(x, 0.6f, z);
 		car.transform.rotation = Quaternion.identity;
 		car.rigidbody.velocity = new Vector3(0, 0, speed);
 		car.rigidbody.angularVelocity = Vector3.zero;
@@ -49,7 +49,7 @@ public class WheelTests
 		var wheelCol = Play.Get<WheelCollider>("wheelcol_RL");
 		Assert.True(wheel.popped);
 		Assert.False(wheel.tire.gameObject.activeSelf);
-		Assert.Equal(0.25f, wheelCol.radius);
+		Assert.Equal(0.3f, wheelCol.radius);
 		Assert.Equal(0.4f, col.grip);
 		Assert.True(Play.Get<AudioSource>("popSound_RL").isPlaying);
 
@@ -62,9 +62,9 @@ public class WheelTests
 		wheel.FixTire();
 		Assert.False(wheel.popped);
 		Assert.True(wheel.tire.gameObject.activeSelf);
-		Assert.Equal(0.35f, wheelCol.radius);
+		Assert.Equal(0.45f, wheelCol.radius);
 		Assert.Equal(1f, col.grip);
-		Assert.Equal(0.7f, col.wideCol.height, 3);
+		Assert.Equal(0.9f, col.wideCol.height, 3);
 	}
 
 	[Fact]
@@ -85,7 +85,7 @@ public class WheelTests
 		}
 		Assert.True(wet);
 		Assert.True(Car().forwardSpeed < dry - 3);
-		Assert.True(highest > 0.6f);
+		Assert.True(highest > 0.8f);
 	}
 
 	[Fact]
@@ -96,7 +96,7 @@ public class WheelTests
 		Assert.Contains("white: 130 lines", lines);
 		Assert.Contains("yellow: 130 lines", lines);
 		var visual = Host.Find("wheel_FL").transform;
-		Assert.Contains("  " + visual.TransformPoint(0, 0.35f, -0.15f) + " -> " + visual.TransformPoint(0, 0.35f, 0.15f), lines);
-		Assert.Contains("  " + visual.TransformPoint(0, 0.25f, -0.1f) + " -> " + visual.TransformPoint(0, 0.25f, 0.1f), lines);
+		Assert.Contains("  " + visual.TransformPoint(0, 0.45f, -0.15f) + " -> " + visual.TransformPoint(0, 0.45f, 0.15f), lines);
+		Assert.Contains("  " + visual.TransformPoint(0, 0.3f, -0.1f) + " -> " + visual.TransformPoint(0, 0.3f, 0.1f), lines);
 	}
 }
