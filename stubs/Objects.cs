@@ -103,7 +103,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -162,7 +161,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -180,7 +178,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public void Rotate(float x, float y, float z) { localRot = localRot * Quaternion.Euler(x, y, z); }
 		public bool IsChildOf(Transform t) { return this == t || (parentT != null && parentT.IsChildOf(t)); }
-		public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name); }
 		internal void CopyPose(Transform from) { localPos = from.localPos; localRot = from.localRot; localScl = from.localScl; }
 	}
 

@@ -29,7 +29,7 @@ namespace UnityEngine
 	{
 		public Vector3 point, normal;
 		public Collider collider;
-		public float sidewaysSlip, forwardSlip;
+		public float sidewaysSlip;
 	}
 
 	public class Collision
@@ -212,7 +212,7 @@ namespace UnityEngine
 			if (locked) { fl = -limit * vf / speed; fs = -limit * vs / speed; } // slides
 			else if (total > limit) { fl *= limit / total; fs *= limit / total; }
 			rpm = locked ? 0 : vf / (2 * Mathf.PI * radius) * 60;
-			ground = new WheelHit { point = hit.point, normal = hit.normal, collider = hit.collider, sidewaysSlip = vs, forwardSlip = vf - rpm };
+			ground = new WheelHit { point = hit.point, normal = hit.normal, collider = hit.collider, sidewaysSlip = vs };
 			return new KeyValuePair<Vector3, Vector3>((-down * load + fwd * fl + side * fs) * dt, pos);
 		}
 	}
