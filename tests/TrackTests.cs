@@ -140,6 +140,19 @@ public class TrackTests
 	}
 
 	[Fact]
+	public void ChaseCameraIsKeptOutOfWalls()
+	{
+		Play.Track();
+		Play.Run("axis Accel 1", "frames 60", "axis Accel 0", "frames 1");
+		var cam = Host.Find("Main Camera").transform;
+		var wall = new GameObject("Wall");
+		wall.transform.position = cam.position;
+		wall.AddComponent<BoxCollider>().size = new Vector3(20, 20, 2);
+		Play.Run("frames 1");
+		Assert.Equal(wall.transform.position.z + 1, cam.position.z, 1);
+	}
+
+	[Fact]
 	public void HudShowsMetricUnitsAndResizes()
 	{
 		Play.Track(1205, 75, false, "click 100 660", "frames 1");
