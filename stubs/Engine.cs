@@ -217,7 +217,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(message.ToString()); }
-		public static void LogError(object message) { Engine.Log("Error: " + message); }
+		internal static void LogError(object message) { Engine.Log("Error: " + message); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 

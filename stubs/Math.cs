@@ -45,7 +45,7 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+		internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -77,7 +77,7 @@ namespace UnityEngine
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 		public static Quaternion operator *(Quaternion a, Quaternion b) { return Q(NQ.Concatenate(b.Num, a.Num)); }
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
@@ -117,12 +117,12 @@ namespace UnityEngine
 		{
 			return new Matrix4x4 { m = NM.CreateScale(s.x, s.y, s.z) * NM.CreateFromQuaternion(new NQ(q.x, q.y, q.z, q.w)) * NM.CreateTranslation(pos.x, pos.y, pos.z) };
 		}
-		public Vector3 MultiplyPoint(Vector3 p)
+		internal Vector3 MultiplyPoint(Vector3 p)
 		{
 			NV r = NV.Transform(new NV(p.x, p.y, p.z), m);
 			return new Vector3(r.X, r.Y, r.Z);
 		}
-		public Matrix4x4 inverse { get { NM i; NM.Invert(m, out i); return new Matrix4x4 { m = i }; } }
+		internal Matrix4x4 inverse { get { NM i; NM.Invert(m, out i); return new Matrix4x4 { m = i }; } }
 	}
 
 	public struct Color
@@ -157,7 +157,8 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center, extents;
+		public Vector3 center;
+		internal Vector3 extents;
 	}
 
 	public static class Mathf
@@ -165,10 +166,10 @@ namespace UnityEngine
 		public const float Infinity = float.PositiveInfinity;
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = (float)(Math.PI / 180), Rad2Deg = (float)(180 / Math.PI);
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		internal static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
+		internal static float Asin(float f) { return (float)Math.Asin(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
@@ -182,7 +183,7 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
+		internal static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 	}
 
 	public static class Random

@@ -42,7 +42,7 @@ namespace UnityEngine
 	{
 		public float mass = 1;
 		public Vector3 velocity, angularVelocity, centerOfMass;
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		internal int still;
 		internal Vector3 restPosition;
 
@@ -277,7 +277,7 @@ namespace UnityEngine
 			// A body that has lain still for a while sleeps until something moves it.
 			foreach (var b in bodies) if (b.velocity != Vector3.zero || b.transform.position != b.restPosition) b.still = System.Math.Min(b.still, 29);
 			var awake = bodies.Where(b => b.still < 30).ToList();
-			foreach (var b in awake) if (b.useGravity) b.velocity += gravity * dt;
+			foreach (var b in awake) b.velocity += gravity * dt;
 			foreach (var b in awake)
 				foreach (var impulse in wheelsOf[b].Select(w => w.Step(dt, wheelsOf[b].Count)).ToList()) b.Apply(impulse.Key, impulse.Value);
 			var contacts = new List<Contact>();
