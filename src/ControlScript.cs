@@ -114,7 +114,7 @@ public class ControlScript : MonoBehaviour {
 	}
 
 	public virtual void  Update (){
-		delta = Time.deltaTime * 1000 * Time.timeScale;
+		delta = Time.deltaTime * 1000;
 		frameDelta = Time.deltaTime * 1000;
 		if(Input.GetButtonDown(restartButton)){
 			Time.timeScale = 1;
@@ -141,7 +141,7 @@ public class ControlScript : MonoBehaviour {
 		if(!noHud){
 			GUI.Label(new Rect(ScreenHelper.NormalViewPos(new Vector2(0.02f, 0.05f)).x, ScreenHelper.NormalViewPos(new Vector2(0.02f, 0.05f)).y, 100, 100), "Time Scale");
 			Time.timeScale = GUI.HorizontalSlider(new Rect(ScreenHelper.NormalViewPos(new Vector2(0.02f, 0.1f)).x, ScreenHelper.NormalViewPos(new Vector2(0.02f, 0.1f)).y, ScreenHelper.NormalViewPos(new Vector2(0.1f, 0.01f)).x, 20), Time.timeScale, 0, 1);
-			Time.fixedDeltaTime = Time.timeScale * 0.01f;
+			if(Time.timeScale > 0) Time.fixedDeltaTime = Time.timeScale * 0.01f;
 		}
 		if(!vehicle && !noMenu){
 			if(title) title.SetActive(true);

@@ -105,7 +105,7 @@ public class HUDScript : MonoBehaviour
             boostMat.SetColor("_Color", boostColors[targetScript.boostType]);
         initialBoostColor = boostMat.GetColor("_Color");
 
-        if (targetScript.boostType == 1 || targetScript.boostType == 3) // Set up the temporary boost meter like before for the co-boost type
+        if (targetScript && (targetScript.boostType == 1 || targetScript.boostType == 3)) // Set up the temporary boost meter like before for the co-boost type
         {
             tempBoostMat = new Material(boostMeter.renderer.material);
             tempBoostMeter.renderer.material = tempBoostMat;
@@ -119,6 +119,9 @@ public class HUDScript : MonoBehaviour
     }
     void Update()
     {
+        if (!targetScript)
+            return;
+
         // HUD scale
         float scaleY = Mathf.Clamp(1920f / Screen.width, 1, 2);
         float scaleX = Mathf.Clamp(1080f / Screen.height, 1, 2);

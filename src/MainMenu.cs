@@ -1,9 +1,9 @@
 /*
  * Draws the main menu with the immediate-mode GUI in a fixed 1280 by 800 layout, stretched to fit
  * the real screen. A screen counter moves from the title screen (play, music and sound toggles) to
- * mode choice and then to car choice. Picking a car stores its number in PlayerPrefs under carnum
- * and loads the FinalTrack scene. The music and sound switches are saved to PlayerPrefs as soon as
- * they are clicked.
+ * mode choice and then to car choice. Next stores the chosen mode in PlayerPrefs under modenum;
+ * picking a car stores its number under carnum and loads the FinalTrack scene. The music and sound
+ * switches are saved to PlayerPrefs as soon as they are clicked.
  */
 using UnityEngine;
 
@@ -229,6 +229,7 @@ public class MainMenu : MonoBehaviour {
 			
 			if(GUI.Button(new Rect(1040, 690, 240, 94), "", next)) {
 				
+				PlayerPrefs.SetInt("modenum", mode_num);
 				scrn++;
 				
 			}

@@ -19,6 +19,7 @@ public class MenuTests
 		foreach (var car in new[] { "MUSTANG", "SUV", "Yellow Cab", "White Car", "Long Car" }) Assert.Contains(car, cars);
 		Play.Run("click 1205 75", "frames 2");
 		Assert.Equal(1, PlayerPrefs.GetInt("carnum"));
+		Assert.Equal(1, PlayerPrefs.GetInt("modenum"));
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Contains("FinalTrack", Play.Run("log"));
 		Assert.Contains("suv(Clone)", Play.Run("list suv"));
