@@ -86,9 +86,9 @@ public class CameraScript : MonoBehaviour
 
     public virtual void Start()
     {
-        if (((UnityEngine.Object)(this.target)))
+        if (this.target)
         {
-            this.targetScript = ((VehicleParent)(((UnityEngine.Component)(this.target)).GetComponent(((System.Type)(typeof(VehicleParent)))) as VehicleParent));
+            this.targetScript = this.target.GetComponent(typeof(VehicleParent)) as VehicleParent;
             this.distance = (this.distance + this.targetScript.camZoom);
             this.angle = (this.angle + this.targetScript.camAngleChange);
             this.angle2 = (this.angle2 - this.targetScript.camAngleChange);
@@ -96,14 +96,14 @@ public class CameraScript : MonoBehaviour
             this.follower.localEulerAngles = Vector3.zero;
             this.follower2.parent = this.follower;
             this.follower2.localPosition = Vector3.zero;
-            this.follower2.localEulerAngles = new Vector3(this.angle, ((float)(0)), ((float)(0)));
+            this.follower2.localEulerAngles = new Vector3(this.angle, 0f, 0f);
             this.follower3.parent = this.follower2;
-            this.follower3.localPosition = new Vector3(((float)(0)), ((float)(0)), (-this.distance));
+            this.follower3.localPosition = new Vector3(0f, 0f, (-this.distance));
             this.initialDistance = this.distance;
             this.follower3.localEulerAngles = Vector3.zero;
             this.follower4.parent = this.follower3;
             this.follower4.localPosition = Vector3.zero;
-            this.follower4.localEulerAngles = new Vector3(this.angle2, ((float)(0)), ((float)(0)));
+            this.follower4.localEulerAngles = new Vector3(this.angle2, 0f, 0f);
             this.upDirection = this.target.up;
             this.upDirectionLerpless = this.upDirection;
             this.unlockedDirection = this.target.forward;
@@ -116,9 +116,9 @@ public class CameraScript : MonoBehaviour
         this.camAxis = (new Vector2(Input.GetAxis(ControlScript.camAxisXStatic), Input.GetAxis(ControlScript.camAxisYStatic)).normalized * Mathf.Clamp01(new Vector2(Input.GetAxis(ControlScript.camAxisXStatic), Input.GetAxis(ControlScript.camAxisYStatic)).magnitude));
         this.lookBackButton = Input.GetButton(ControlScript.lookBackButtonStatic);
         this.lookBackButtonDown = Input.GetButtonDown(ControlScript.lookBackButtonStatic);
-        if (((UnityEngine.Object)(this.target)))
+        if (this.target)
         {
-            if (((UnityEngine.Object)(this.targetScript.hitSource)))
+            if (this.targetScript.hitSource)
             {
                 this.distance = Mathf.Lerp(this.distance, ((((this.targetScript.hitSource.isPlaying && this.targetScript.crashing))) ? (this.initialDistance - 1f) : this.initialDistance), (this.delta * ((((this.targetScript.hitSource.isPlaying))) ? 1f : 0.01f)));
             }
@@ -128,20 +128,20 @@ public class CameraScript : MonoBehaviour
             }
             this.follower3.localPosition = new Vector3(0, 0, Mathf.Lerp(this.follower3.localPosition.z, (-this.distance), (this.delta * 0.1f)));
         }        
-        this.lerpSpeed = Mathf.Min(((float)(1)), (this.lerpSpeed + (this.delta * 0.005f)));
-        if (((UnityEngine.Object)(this.target)))
+        this.lerpSpeed = Mathf.Min(1f, (this.lerpSpeed + (this.delta * 0.005f)));
+        if (this.target)
         {
             if ((Input.GetButtonDown(ControlScript.changeCamModeButtonStatic) && (this.pos == 0)))
             {
                 this.mode = (!(this.mode));
             }
-            ((UnityEngine.Component)(this)).camera.fieldOfView = Mathf.Lerp(((UnityEngine.Component)(this)).camera.fieldOfView, ((((this.targetScript.boosting))) ? this.boostFOV : this.initialFOV), (0.003f * this.delta));
+            this.camera.fieldOfView = Mathf.Lerp(this.camera.fieldOfView, ((((this.targetScript.boosting))) ? this.boostFOV : this.initialFOV), (0.003f * this.delta));
             if ((this.pos == 0))
             {
-                this.targetScript.volumeFactor = Mathf.Min(((float)(1)), Mathf.Max(0.3f, (Vector3.Distance(((UnityEngine.Component)(this)).transform.position, this.target.position) * 0.2f)));
+                this.targetScript.volumeFactor = Mathf.Min(1f, Mathf.Max(0.3f, (Vector3.Distance(this.transform.position, this.target.position) * 0.2f)));
                 if ((!(this.mode)))
                 {
-                    float yawAngle = (this.camAxis.y >= ((float)(0))) ? (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f)) ) : (180f - (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f)))) ;
+                    float yawAngle = (this.camAxis.y >= 0f) ? (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f)) ) : (180f - (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f)))) ;
                     Vector3 follower2Angles = this.follower2.localEulerAngles;
                     follower2Angles.y = yawAngle;
                     this.follower2.localEulerAngles = follower2Angles;
@@ -197,7 +197,7 @@ public class CameraScript : MonoBehaviour
             if (Input.GetButtonDown(ControlScript.changeCamPosButtonStatic))
             {
                 this.pos = (((this.pos == 0)) ? 1 : 0);
-                ((UnityEngine.Component)(this)).camera.nearClipPlane = ((((this.pos > 0))) ? 0.01f : 0.03f);
+                this.camera.nearClipPlane = ((((this.pos > 0))) ? 0.01f : 0.03f);
             }            
         }        
     }
@@ -205,21 +205,21 @@ public class CameraScript : MonoBehaviour
     public virtual void FixedUpdate()
     {
         this.fixedDelta = ControlScript.fixedDelta;
-        if (((UnityEngine.Object)(this.target)))
+        if (this.target)
         {
             this.perspective.position = this.target.position;
-            this.perspective.rotation = Quaternion.Lerp(this.perspective.rotation, Quaternion.LookRotation(((UnityEngine.Component)(this.targetScript.norm)).transform.forward, this.target.up), ((0.1f * this.fixedDelta)));
+            this.perspective.rotation = Quaternion.Lerp(this.perspective.rotation, Quaternion.LookRotation(this.targetScript.norm.transform.forward, this.target.up), ((0.1f * this.fixedDelta)));
             if ((this.pos == 0))
             {
-                ((UnityEngine.Component)(this.follower)).gameObject.SetActive(true);
-                ((UnityEngine.Component)(this.follower2)).gameObject.SetActive(true);
-                ((UnityEngine.Component)(this.follower3)).gameObject.SetActive(true);
-                ((UnityEngine.Component)(this.follower4)).gameObject.SetActive(true);
-                ((UnityEngine.Component)(this)).transform.parent = null;
+                this.follower.gameObject.SetActive(true);
+                this.follower2.gameObject.SetActive(true);
+                this.follower3.gameObject.SetActive(true);
+                this.follower4.gameObject.SetActive(true);
+                this.transform.parent = null;
                 if (this.targetScript.oneGrounded
                     || ((!(this.lookForward)) && (!(this.targetScript.inWater)) && (!(this.targetScript.crashing)))
-                    || ((!(this.targetScript.oneGrounded)) && (!(((UnityEngine.Component)(this.target)).rigidbody.angularVelocity.sqrMagnitude >= 1f)) && (!(Vector3.Dot(Vector3.up, this.target.up) <= 0.8f)) && (!(Mathf.Abs(((UnityEngine.Component)(this.target)).rigidbody.velocity.y) >= 30f)) && (!(this.targetScript.inWater)) && (!(this.targetScript.crashing)))
-                    || (((this.camAxis.x != 0f) || (this.camAxis.y != 0f)) && (!(this.targetScript.crashing)) && (!(((UnityEngine.Component)(this.target)).rigidbody.angularVelocity.sqrMagnitude >= 1f))))
+                    || ((!(this.targetScript.oneGrounded)) && (!(this.target.rigidbody.angularVelocity.sqrMagnitude >= 1f)) && (!(Vector3.Dot(Vector3.up, this.target.up) <= 0.8f)) && (!(Mathf.Abs(this.target.rigidbody.velocity.y) >= 30f)) && (!(this.targetScript.inWater)) && (!(this.targetScript.crashing)))
+                    || (((this.camAxis.x != 0f) || (this.camAxis.y != 0f)) && (!(this.targetScript.crashing)) && (!(this.target.rigidbody.angularVelocity.sqrMagnitude >= 1f))))
                 {
                     if ((!(this.locked)))
                     {
@@ -235,44 +235,44 @@ public class CameraScript : MonoBehaviour
                     }                    
                     this.locked = false;
                 }                
-                this.moveLerp2 = (this.locked && (!(this.targetScript.oneGrounded)) && (this.camAxis.x == 0f) && (this.camAxis.y == 0f) && (!(this.lookBackButton)) && (!(Vector3.Dot(this.target.forward, ((UnityEngine.Component)(this)).transform.forward) <= 0.7f))) ? 0.2f : 1f;
+                this.moveLerp2 = (this.locked && (!(this.targetScript.oneGrounded)) && (this.camAxis.x == 0f) && (this.camAxis.y == 0f) && (!(this.lookBackButton)) && (!(Vector3.Dot(this.target.forward, this.transform.forward) <= 0.7f))) ? 0.2f : 1f;
                 if ((!(this.targetScript.camRoll)) || ((!(this.targetScript.rollCrash)) && ((this.targetScript.crashing))))
                 {
                     this.upDirection = Vector3.Lerp(this.upDirection, Vector3.up, (0.01f * this.fixedDelta));
                     this.upDirectionLerpless = Vector3.up;
                     this.follower.rotation = Quaternion.Lerp(this.follower.rotation, Quaternion.AngleAxis(this.target.eulerAngles.y, Vector3.up), (this.fixedDelta * 0.1f));
-                    this.follower.position = this.target.TransformPoint(((UnityEngine.Component)(this.target)).rigidbody.centerOfMass);
+                    this.follower.position = this.target.TransformPoint(this.target.rigidbody.centerOfMass);
                 }
                 else
                 {
                     this.upDirection = Vector3.Lerp(this.upDirection, this.targetScript.normalAverage, (0.01f * this.fixedDelta));
                     this.upDirectionLerpless = this.targetScript.normalAverage;
-                    this.follower.rotation = Quaternion.Lerp(this.follower.rotation, ((UnityEngine.Component)(this.targetScript.norm)).transform.rotation, (this.fixedDelta * 0.1f));
-                    this.follower.position = this.target.TransformPoint(((UnityEngine.Component)(this.target)).rigidbody.centerOfMass);
+                    this.follower.rotation = Quaternion.Lerp(this.follower.rotation, this.targetScript.norm.transform.rotation, (this.fixedDelta * 0.1f));
+                    this.follower.position = this.target.TransformPoint(this.target.rigidbody.centerOfMass);
                 }                
-                this.lockDirLerp = ((Mathf.Abs(Vector3.Dot(((UnityEngine.Component)(this.target)).rigidbody.velocity.normalized, Vector3.up)) < 0.7f) || (!(Vector3.Dot(this.unlockedDirection, ((UnityEngine.Component)(this.target)).rigidbody.velocity.normalized) >= 0.2f))) ? 0.1f : 0.01f;
-                if ((!(((UnityEngine.Component)(this.target)).rigidbody.velocity.sqrMagnitude <= 25f)))
+                this.lockDirLerp = ((Mathf.Abs(Vector3.Dot(this.target.rigidbody.velocity.normalized, Vector3.up)) < 0.7f) || (!(Vector3.Dot(this.unlockedDirection, this.target.rigidbody.velocity.normalized) >= 0.2f))) ? 0.1f : 0.01f;
+                if ((!(this.target.rigidbody.velocity.sqrMagnitude <= 25f)))
                 {
                     if (this.locked) this.unlockedDirection = this.target.forward;
-                    else this.unlockedDirection = Vector3.Lerp(this.unlockedDirection, ((UnityEngine.Component)(this.target)).rigidbody.velocity.normalized, (this.lockDirLerp * this.fixedDelta));
+                    else this.unlockedDirection = Vector3.Lerp(this.unlockedDirection, this.target.rigidbody.velocity.normalized, (this.lockDirLerp * this.fixedDelta));
                 }                
                 if ((!(this.locked)))
                 {
                     this.follower.rotation = Quaternion.Lerp(this.follower.rotation, Quaternion.LookRotation(this.unlockedDirection, this.upDirection), (this.lerpSpeed * this.fixedDelta));
                 }                
-                this.moveLerp = Mathf.Clamp((Mathf.Abs(this.camAxis.x) * 10f), ((float)(1)), 10f);
+                this.moveLerp = Mathf.Clamp((Mathf.Abs(this.camAxis.x) * 10f), 1f, 10f);
                 if (this.targetScript.oneGrounded)
                 {
-                    float shakeAngle = this.follower2.localEulerAngles.x + (Mathf.Sin((Time.time * 40f)) * 0.05f) * Mathf.Min(((float)(1)), Mathf.Abs((this.targetScript.forwardSpeed / 80f)));
+                    float shakeAngle = this.follower2.localEulerAngles.x + (Mathf.Sin((Time.time * 40f)) * 0.05f) * Mathf.Min(1f, Mathf.Abs((this.targetScript.forwardSpeed / 80f)));
                     Vector3 follower2Angles = this.follower2.localEulerAngles;
                     follower2Angles.x = shakeAngle;
                     this.follower2.localEulerAngles = follower2Angles;
                 }                
                 RaycastHit hit = default(RaycastHit);
                 float forwardSphereDist;
-                if ((Physics.Raycast(((UnityEngine.Component)(this)).transform.position, -this.upDirectionLerpless, out hit, 3f) && this.locked))
+                if ((Physics.Raycast(this.transform.position, -this.upDirectionLerpless, out hit, 3f) && this.locked))
                 {
-                    if (((UnityEngine.Component)(hit.collider)).tag != "Spikes")
+                    if (hit.collider.tag != "Spikes")
                     {
                         forwardSphereDist = hit.distance;
                     }
@@ -285,64 +285,64 @@ public class CameraScript : MonoBehaviour
                 {
                     forwardSphereDist = 3f;
                 }                
-                ((UnityEngine.Component)(this)).transform.position = this.follower4.TransformPoint(
-                    Mathf.Lerp(this.follower4.InverseTransformPoint(((UnityEngine.Component)(this)).transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).x, this.follower4.localPosition.x, Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
-                    Mathf.Lerp(this.follower4.InverseTransformPoint(((UnityEngine.Component)(this)).transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).y, this.follower4.localPosition.y, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
-                    Mathf.Lerp(this.follower4.InverseTransformPoint(((UnityEngine.Component)(this)).transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).z, this.follower4.localPosition.z, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.targetScript.velMag * this.fixedDelta)))));
-                ((UnityEngine.Component)(this)).transform.localRotation = Quaternion.Lerp(((UnityEngine.Component)(this)).transform.rotation, Quaternion.LookRotation(this.follower4.forward + ((this.target.position - ((UnityEngine.Component)(this)).transform.position) * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))) * (((this.mode && (this.camAxis.y != 0f))) ? 0f : 0.5f)), this.upDirection), (this.moveLerp2 * Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.targetScript.velMag * this.fixedDelta)))));
+                this.transform.position = this.follower4.TransformPoint(
+                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).x, this.follower4.localPosition.x, Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
+                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).y, this.follower4.localPosition.y, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
+                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).z, this.follower4.localPosition.z, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.targetScript.velMag * this.fixedDelta)))));
+                this.transform.localRotation = Quaternion.Lerp(this.transform.rotation, Quaternion.LookRotation(this.follower4.forward + ((this.target.position - this.transform.position) * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))) * (((this.mode && (this.camAxis.y != 0f))) ? 0f : 0.5f)), this.upDirection), (this.moveLerp2 * Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.targetScript.velMag * this.fixedDelta)))));
             }
             else
             {
-                ((UnityEngine.Component)(this.follower)).gameObject.SetActive(false);
-                ((UnityEngine.Component)(this.follower2)).gameObject.SetActive(false);
-                ((UnityEngine.Component)(this.follower3)).gameObject.SetActive(false);
-                ((UnityEngine.Component)(this.follower4)).gameObject.SetActive(false);
-                ((UnityEngine.Component)(this)).transform.parent = (this.targetScript.wheels.Length <= 1) ? this.perspective : this.target;
+                this.follower.gameObject.SetActive(false);
+                this.follower2.gameObject.SetActive(false);
+                this.follower3.gameObject.SetActive(false);
+                this.follower4.gameObject.SetActive(false);
+                this.transform.parent = (this.targetScript.wheels.Length <= 1) ? this.perspective : this.target;
                 if ((this.pos == 1))
                 {
                     if ((!(this.lookForward)) || (this.lookBackButton))
                     {
-                        ((UnityEngine.Component)(this)).transform.localPosition = this.targetScript.camBack;
+                        this.transform.localPosition = this.targetScript.camBack;
                     }
                     else
                     {
-                        ((UnityEngine.Component)(this)).transform.localPosition = this.targetScript.camForward;
+                        this.transform.localPosition = this.targetScript.camForward;
                     }                    
                 }                
-                ((UnityEngine.Component)(this)).transform.localRotation = Quaternion.Lerp(((UnityEngine.Component)(this)).transform.localRotation, Quaternion.Euler(new Vector3(((this.camAxis.y * (-this.inCarAngle)) - (this.targetScript.upSpeed * this.autoLook)), ((this.camAxis.x * this.inCarAngle) + ((this.targetScript.sideSpeed * this.autoLook) + ((((this.lookForward && (!(this.lookBackButton))) )) ? 0 : (180f)))), ((float)(0)))), (((0.1f * this.fixedDelta) / Mathf.Max(0.0001f, Time.timeScale)) * Mathf.Ceil(Time.timeScale)));
+                this.transform.localRotation = Quaternion.Lerp(this.transform.localRotation, Quaternion.Euler(new Vector3(((this.camAxis.y * (-this.inCarAngle)) - (this.targetScript.upSpeed * this.autoLook)), ((this.camAxis.x * this.inCarAngle) + ((this.targetScript.sideSpeed * this.autoLook) + ((((this.lookForward && (!(this.lookBackButton))) )) ? 0 : (180f)))), 0f)), (((0.1f * this.fixedDelta) / Mathf.Max(0.0001f, Time.timeScale)) * Mathf.Ceil(Time.timeScale)));
             }            
         }        
     }
 
     public virtual void OnTriggerStay(UnityEngine.Collider trig)
     {
-        if ((((this.pos == 0) && (((UnityEngine.Object)(this.target)) != null)) && (((UnityEngine.Component)(trig)).gameObject.layer != 4)))
+        if (this.pos == 0 && this.target != null && trig.gameObject.layer != 4)
         {
             Ray ray = default(Ray);
             ray.origin = this.target.position;
-            ray.direction = ((UnityEngine.Component)(this)).transform.position - this.target.position;
+            ray.direction = this.transform.position - this.target.position;
             RaycastHit hit = default(RaycastHit);
-            if ((trig.Raycast(ray, out hit, Vector3.Distance(((UnityEngine.Component)(this)).transform.position, this.target.position)) && (!(((UnityEngine.Component)(hit.collider)).transform.IsChildOf(this.target)))))
+            if ((trig.Raycast(ray, out hit, Vector3.Distance(this.transform.position, this.target.position)) && (!(hit.collider.transform.IsChildOf(this.target)))))
             {
-                ((UnityEngine.Component)(this)).transform.position = hit.point;
+                this.transform.position = hit.point;
             }            
         }        
     }
 
     public virtual void Main()
     {
-        this.initialFOV = ((UnityEngine.Component)(this)).camera.fieldOfView;
+        this.initialFOV = this.camera.fieldOfView;
         {
-            this.tempFollow = new GameObject() as GameObject;
-            this.follower = ((UnityEngine.Transform)(this.tempFollow.transform));
-            this.tempFollow2 = new GameObject() as GameObject;
-            this.follower2 = ((UnityEngine.Transform)(this.tempFollow2.transform));
-            this.tempFollow3 = new GameObject() as GameObject;
-            this.follower3 = ((UnityEngine.Transform)(this.tempFollow3.transform));
-            this.tempFollow4 = new GameObject() as GameObject;
-            this.follower4 = ((UnityEngine.Transform)(this.tempFollow4.transform));
-            this.tempPerspective = new GameObject() as GameObject;
-            this.perspective = ((UnityEngine.Transform)(this.tempPerspective.transform));
+            this.tempFollow = new GameObject();
+            this.follower = this.tempFollow.transform;
+            this.tempFollow2 = new GameObject();
+            this.follower2 = this.tempFollow2.transform;
+            this.tempFollow3 = new GameObject();
+            this.follower3 = this.tempFollow3.transform;
+            this.tempFollow4 = new GameObject();
+            this.follower4 = this.tempFollow4.transform;
+            this.tempPerspective = new GameObject();
+            this.perspective = this.tempPerspective.transform;
         }
     }
 }

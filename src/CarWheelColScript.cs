@@ -65,8 +65,8 @@ public class CarWheelColScript : MonoBehaviour
 
     public virtual void Start()
     {
-        this.wheelCol = ((WheelCollider)(((UnityEngine.Component)(this)).GetComponent(((System.Type)(typeof(WheelCollider))))));
-        this.visualScript = ((CarWheelScript)(((UnityEngine.Component)(this.visualWheel)).GetComponent(((System.Type)(typeof(CarWheelScript))))));
+        this.wheelCol = (WheelCollider)this.GetComponent(typeof(WheelCollider));
+        this.visualScript = (CarWheelScript)this.visualWheel.GetComponent(typeof(CarWheelScript));
         if (this.visualScript.carScript.wheels.Length == 1)
         {
             this.steered = false;
@@ -85,12 +85,11 @@ public class CarWheelColScript : MonoBehaviour
         this.width = Mathf.Min(this.width, (this.wheelCol.radius - 0.01f));
         this.rimWidth = Mathf.Min(this.rimWidth, (this.poppedRadius - 0.01f));
         this.wideFric = (1f + ((this.width - 0.15f) * 0.1f));
-        if (((UnityEngine.Object)(this.vertCol)) && (((UnityEngine.Object)(this.wideCol))))
+        if (this.vertCol && this.wideCol)
         {
-            var height = this.wheelCol.radius * 0.5f;
-            Vector3 vertColPosition = ((UnityEngine.Component)(this.vertCol)).transform.localPosition;
-            vertColPosition.y = height;
-            ((UnityEngine.Component)(this.vertCol)).transform.localPosition = vertColPosition;
+            Vector3 vertColPosition = this.vertCol.transform.localPosition;
+            vertColPosition.y = this.wheelCol.radius * 0.5f;
+            this.vertCol.transform.localPosition = vertColPosition;
             this.wideCol.radius = this.width;
             this.vertCol.radius = this.width;
             this.wideCol.height = (this.wheelCol.radius * 2f);
@@ -112,15 +111,15 @@ public class CarWheelColScript : MonoBehaviour
         }        
         if ((!(this.steered)))
         {
-            this.wheelCol.steerAngle = ((float)(0));
+            this.wheelCol.steerAngle = 0f;
         }        
     }
 
     public virtual void OnDrawGizmosSelected()
     {
-        if ((((UnityEngine.Object)(this.wheelCol)) == null))
+        if (this.wheelCol == null)
         {
-            this.wheelCol = ((WheelCollider)(((UnityEngine.Component)(this)).GetComponent(((System.Type)(typeof(WheelCollider))))));
+            this.wheelCol = (WheelCollider)this.GetComponent(typeof(WheelCollider));
         }
         else
         {
@@ -151,13 +150,13 @@ public class CarWheelColScript : MonoBehaviour
 
     public virtual void Main()
     {
-        if (((UnityEngine.Object)(this.wideCol)))
+        if (this.wideCol)
         {
-            this.wideEnhance = ((WheelEnhance)(((UnityEngine.Component)(this.wideCol)).GetComponent(((System.Type)(typeof(WheelEnhance))))));
+            this.wideEnhance = (WheelEnhance)this.wideCol.GetComponent(typeof(WheelEnhance));
         }
-        if (((UnityEngine.Object)(this.vertCol)))
+        if (this.vertCol)
         {
-            this.vertEnhance = ((WheelEnhance)(((UnityEngine.Component)(this.vertCol)).GetComponent(((System.Type)(typeof(WheelEnhance))))));
+            this.vertEnhance = (WheelEnhance)this.vertCol.GetComponent(typeof(WheelEnhance));
         }
     }
 }
