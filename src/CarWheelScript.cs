@@ -367,10 +367,10 @@ var widePos = wheelScript.wideCol.transform.localPosition;
 widePos.y = this.transform.localPosition.y;
 wheelScript.wideCol.transform.localPosition = widePos;
 var vertPos = wheelScript.vertCol.transform.localPosition;
-vertPos.x = this.transform.localPosition.x - Mathf.Sin(wheelScript.camber * 0.0174532924f) * (wheelScript.vertCol.height * 0.5f);
+vertPos.x = this.transform.localPosition.x - Mathf.Sin(wheelScript.camber * Mathf.Deg2Rad) * (wheelScript.vertCol.height * 0.5f);
 wheelScript.vertCol.transform.localPosition = vertPos;
 vertPos = wheelScript.vertCol.transform.localPosition;
-vertPos.y = this.transform.localPosition.y + Mathf.Cos(wheelScript.camber * 0.0174532924f) * (wheelScript.vertCol.height * 0.5f);
+vertPos.y = this.transform.localPosition.y + Mathf.Cos(wheelScript.camber * Mathf.Deg2Rad) * (wheelScript.vertCol.height * 0.5f);
 wheelScript.vertCol.transform.localPosition = vertPos;
 }
 if (wheelCol.isGrounded && !(wasGrounded) && hitSnd && !(airTime <= 50f)) {
