@@ -269,27 +269,27 @@ public class CameraScript : MonoBehaviour
                     this.follower2.localEulerAngles = follower2Angles;
                 }                
                 RaycastHit hit = default(RaycastHit);
-                float forwardSphereDist;
+                float groundDistance;
                 if ((Physics.Raycast(this.transform.position, -this.upDirectionLerpless, out hit, 3f) && this.locked))
                 {
                     if (hit.collider.tag != "Spikes")
                     {
-                        forwardSphereDist = hit.distance;
+                        groundDistance = hit.distance;
                     }
                     else
                     {
-                        forwardSphereDist = 3f;
+                        groundDistance = 3f;
                     }                    
                 }
                 else
                 {
-                    forwardSphereDist = 3f;
+                    groundDistance = 3f;
                 }                
                 this.transform.position = this.follower4.TransformPoint(
-                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).x, this.follower4.localPosition.x, Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
-                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).y, this.follower4.localPosition.y, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
-                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))))).z, this.follower4.localPosition.z, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.targetScript.velMag * this.fixedDelta)))));
-                this.transform.localRotation = Quaternion.Lerp(this.transform.rotation, Quaternion.LookRotation(this.follower4.forward + ((this.target.position - this.transform.position) * Mathf.Max(0f, Mathf.Min(3f, (3f - forwardSphereDist))) * (((this.mode && (this.camAxis.y != 0f))) ? 0f : 0.5f)), this.upDirection), (this.moveLerp2 * Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.targetScript.velMag * this.fixedDelta)))));
+                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - groundDistance))))).x, this.follower4.localPosition.x, Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
+                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - groundDistance))))).y, this.follower4.localPosition.y, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.moveLerp2 * this.targetScript.velMag * this.fixedDelta)))),
+                    Mathf.Lerp(this.follower4.InverseTransformPoint(this.transform.position + (this.targetScript.normalAverage * Mathf.Max(0f, Mathf.Min(3f, (3f - groundDistance))))).z, this.follower4.localPosition.z, Mathf.Max(0.1f, Mathf.Min(1f, (0.01f * this.moveLerp * this.targetScript.velMag * this.fixedDelta)))));
+                this.transform.localRotation = Quaternion.Lerp(this.transform.rotation, Quaternion.LookRotation(this.follower4.forward + ((this.target.position - this.transform.position) * Mathf.Max(0f, Mathf.Min(3f, (3f - groundDistance))) * (((this.mode && (this.camAxis.y != 0f))) ? 0f : 0.5f)), this.upDirection), (this.moveLerp2 * Mathf.Max(0.1f, Mathf.Min(1f, (0.001f * this.targetScript.velMag * this.fixedDelta)))));
             }
             else
             {

@@ -37,7 +37,7 @@ public class EnemyCarController : MonoBehaviour  {
 	/// Counts the seconds the ray has stayed on a car collider; it returns to zero after each
 	/// volley and whenever the ray hits anything else.
 	/// </summary>
-	private float mango;
+	private float aimTime;
 	
 	
 
@@ -62,9 +62,9 @@ public class EnemyCarController : MonoBehaviour  {
 		
 		// Maps bar width to a local x position: power 0.5 gives 0, 0.25 gives -0.525 and 0 gives
 		// -1.05, so the bar shrinks toward its left end.
-		float pbb = PowerBar.transform.localScale.x*2.1f - 1.05f;
+		float barX = PowerBar.transform.localScale.x*2.1f - 1.05f;
 		
-		PowerBar.transform.localPosition = new Vector3(pbb, PowerBar.transform.localPosition.y, PowerBar.transform.localPosition.z);
+		PowerBar.transform.localPosition = new Vector3(barX, PowerBar.transform.localPosition.y, PowerBar.transform.localPosition.z);
 		
 		
 		
@@ -94,16 +94,16 @@ public class EnemyCarController : MonoBehaviour  {
 					
 					
 					
-					mango+=Time.deltaTime;
+					aimTime+=Time.deltaTime;
 					
 					
 					
 					// With the reset below, volleys start at most once per 0.2 seconds of unbroken
 					// contact.
-					if(mango>=0.2f) {
+					if(aimTime>=0.2f) {
 						
 						
-						mango=0;
+						aimTime=0;
 						
 					
 						StartCoroutine("fire1_call");
@@ -115,7 +115,7 @@ public class EnemyCarController : MonoBehaviour  {
 				
 				
 				else
-					mango=0;
+					aimTime=0;
 				
 				
 			}

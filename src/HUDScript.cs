@@ -83,7 +83,7 @@ public class HUDScript : MonoBehaviour
     float stuntTimer;
     float stuntPos;
     float distUnit;
-    string distUnit2;
+    string distUnitName;
     float speedUnit;
     float boostTypeConstant;
     public void Start()
@@ -114,7 +114,7 @@ public class HUDScript : MonoBehaviour
             tempBoostMeter.gameObject.SetActive(false); // Disable it otherwise
 
         distUnit = !ControlScript.metricUnits ? 1.094f : 1;
-        distUnit2 = !ControlScript.metricUnits ? " yds" : " m";
+        distUnitName = !ControlScript.metricUnits ? " yds" : " m";
         speedUnit = !ControlScript.metricUnits ? 2.237f : 3.599f;
     }
     void Update()
@@ -217,7 +217,7 @@ public class HUDScript : MonoBehaviour
         {
             if (!wasStunting)
                 stuntTextPrev = stuntScoreText.text;
-            stuntScoreText.text = stuntIndicate + (stuntIndicate != "Drift: " ? Mathf.Round(Mathf.Max(targetScript.airDistance, targetScript.airHeight) * distUnit).ToString("n0") + distUnit2 : Mathf.Round(targetScript.driftDist * distUnit).ToString("n0") + distUnit2);
+            stuntScoreText.text = stuntIndicate + (stuntIndicate != "Drift: " ? Mathf.Round(Mathf.Max(targetScript.airDistance, targetScript.airHeight) * distUnit).ToString("n0") + distUnitName : Mathf.Round(targetScript.driftDist * distUnit).ToString("n0") + distUnitName);
         }
         else if (targetScript.crashing && stuntIndicate == "Jump: ")
             stuntScoreText.text = "Crashed";

@@ -26,12 +26,12 @@ public class WheelEnhance : MonoBehaviour
     public virtual void FixedUpdate()
     {
         // Euler angles come back as a copy, so each change is written back as a whole vector.
-        Vector3 vector = this.transform.localEulerAngles;
-        vector.y = this.wheelCol.steerAngle;
-        this.transform.localEulerAngles = vector;
-        Vector3 vector2 = this.transform.localEulerAngles;
-        vector2.z = this.wheelColScript.camber;
-        this.transform.localEulerAngles = vector2;
+        Vector3 steerAngles = this.transform.localEulerAngles;
+        steerAngles.y = this.wheelCol.steerAngle;
+        this.transform.localEulerAngles = steerAngles;
+        Vector3 camberAngles = this.transform.localEulerAngles;
+        camberAngles.z = this.wheelColScript.camber;
+        this.transform.localEulerAngles = camberAngles;
         // The handbrake applies only when the wheel allows it and the button is held, and it gives
         // the main direction the same friction as the sideways direction.
         if (this.wheelColScript.ebrake && Input.GetButton(ControlScript.ebrakeButtonStatic))

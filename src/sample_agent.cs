@@ -19,7 +19,7 @@ public class sample_agent : MonoBehaviour {
 	
 
 	public GameObject WreckagePrefab;
-	private GameObject paag;
+	private GameObject wreckage;
 	
 	
 	
@@ -69,9 +69,9 @@ public class sample_agent : MonoBehaviour {
 			 
 		// The wreck is created only on the first call and is parented at the car's origin, so it
 		// moves with the car.
-		paag = Instantiate(WreckagePrefab, transform.position, Quaternion.identity) as GameObject;
-       paag.transform.parent = gameObject.transform;
-       paag.transform.localPosition = Vector3.zero;
+		wreckage = Instantiate(WreckagePrefab, transform.position, Quaternion.identity) as GameObject;
+       wreckage.transform.parent = gameObject.transform;
+       wreckage.transform.localPosition = Vector3.zero;
 			 
 			 
 		 }
