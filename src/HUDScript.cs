@@ -123,8 +123,8 @@ public class HUDScript : MonoBehaviour
             return;
 
         // HUD scale
-        float scaleY = Mathf.Clamp(1920f / Screen.width, 1, 2);
-        float scaleX = Mathf.Clamp(1080f / Screen.height, 1, 2);
+        float scaleX = Mathf.Clamp(1920f / Screen.width, 1, 2);
+        float scaleY = Mathf.Clamp(1080f / Screen.height, 1, 2);
 
         // Timer that keeps the stunt indicator up for a short amount of time.
         stuntTimer = Mathf.Max(0, stuntTimer - 0.02f * ControlScript.delta);
@@ -256,46 +256,38 @@ public class HUDScript : MonoBehaviour
 
         if (stuntScoreShadow0 && stuntScoreShadow1 && stuntScoreShadow2 && stuntScoreShadow3)
         {
-            float xPosSmallShadow0 = 0.012f * scaleY;
             Vector3 pos0Shadow = stuntScoreShadow0.localPosition;
-            pos0Shadow.x = xPosSmallShadow0;
+            pos0Shadow.x = 0.012f * scaleX;
             stuntScoreShadow0.localPosition = pos0Shadow;
 
-            float yPosSmallShadow1 = -0.012f * scaleY;
             Vector3 pos1Shadow = stuntScoreShadow1.localPosition;
-            pos1Shadow.y = yPosSmallShadow1;
+            pos1Shadow.y = -0.012f * scaleX;
             stuntScoreShadow1.localPosition = pos1Shadow;
 
-            float xPos2Shadow = -0.012f * scaleY;
             Vector3 pos2Shadow = stuntScoreShadow2.localPosition;
-            pos2Shadow.x = xPos2Shadow;
+            pos2Shadow.x = -0.012f * scaleX;
             stuntScoreShadow2.localPosition = pos2Shadow;
 
-            float yPos3Shadow = 0.012f * scaleY;
             Vector3 pos3Shadow = stuntScoreShadow3.localPosition;
-            pos3Shadow.y = yPos3Shadow;
+            pos3Shadow.y = 0.012f * scaleX;
             stuntScoreShadow3.localPosition = pos3Shadow;
         }
         if (stuntScoreShadowSmall0 && stuntScoreShadowSmall1 && stuntScoreShadowSmall2 && stuntScoreShadowSmall3)
         {
-            float xPosSmallShadow0 = 0.012f * scaleY;
             Vector3 pos0SmallShadow = stuntScoreShadowSmall0.localPosition;
-            pos0SmallShadow.x = xPosSmallShadow0;
+            pos0SmallShadow.x = 0.012f * scaleX;
             stuntScoreShadowSmall0.localPosition = pos0SmallShadow;
 
-            float yPosSmallShadow1 = -0.012f * scaleY;
             Vector3 pos1SmallShadow = stuntScoreShadowSmall1.localPosition;
-            pos1SmallShadow.y = yPosSmallShadow1;
+            pos1SmallShadow.y = -0.012f * scaleX;
             stuntScoreShadowSmall1.localPosition = pos1SmallShadow;
 
-            float xPos2Shadow = -0.012f * scaleY;
             Vector3 pos2SmallShadow = stuntScoreShadowSmall2.localPosition;
-            pos2SmallShadow.x = xPos2Shadow;
+            pos2SmallShadow.x = -0.012f * scaleX;
             stuntScoreShadowSmall2.localPosition = pos2SmallShadow;
 
-            float yPos3Shadow = 0.012f * scaleY;
             Vector3 pos3SmallShadow = stuntScoreShadowSmall3.localPosition;
-            pos3SmallShadow.y = yPos3Shadow;
+            pos3SmallShadow.y = 0.012f * scaleX;
             stuntScoreShadowSmall3.localPosition = pos3SmallShadow;
         }
 
@@ -310,24 +302,20 @@ public class HUDScript : MonoBehaviour
             totalScoreShadow2Text.text = totalScoreText.text;
             totalScoreShadow3Text.text = totalScoreText.text;
 
-            float xPosShadow0 = 0.012f * scaleY;
             Vector3 pos0Shadow = totalScoreShadow0.localPosition;
-            pos0Shadow.x = xPosShadow0;
+            pos0Shadow.x = 0.012f * scaleX;
             totalScoreShadow0.localPosition = pos0Shadow;
 
-            float yPosShadow1 = -0.012f * scaleY;
             Vector3 pos1Shadow = totalScoreShadow1.localPosition;
-            pos1Shadow.y = yPosShadow1;
+            pos1Shadow.y = -0.012f * scaleX;
             totalScoreShadow1.localPosition = pos1Shadow;
 
-            float xPos2Shadow = -0.012f * scaleY;
             Vector3 pos2Shadow = totalScoreShadow2.localPosition;
-            pos2Shadow.x = xPos2Shadow;
+            pos2Shadow.x = -0.012f * scaleX;
             totalScoreShadow2.localPosition = pos2Shadow;
 
-            float yPos3Shadow = 0.012f * scaleY;
             Vector3 pos3Shadow = totalScoreShadow3.localPosition;
-            pos3Shadow.y = yPos3Shadow;
+            pos3Shadow.y = 0.012f * scaleX;
             totalScoreShadow3.localPosition = pos3Shadow;
         }
 
@@ -338,24 +326,20 @@ public class HUDScript : MonoBehaviour
             tempScoreShadow2Text.text = tempScoreText.text;
             tempScoreShadow3Text.text = tempScoreText.text;
 
-            float xPosShadow0 = 0.012f * scaleY;
             Vector3 pos0Shadow = tempScoreShadow0.localPosition;
-            pos0Shadow.x = xPosShadow0;
+            pos0Shadow.x = 0.012f * scaleX;
             tempScoreShadow0.localPosition = pos0Shadow;
 
-            float yPosShadow1 = -0.012f * scaleY;
             Vector3 pos1Shadow = tempScoreShadow1.localPosition;
-            pos1Shadow.y = yPosShadow1;
+            pos1Shadow.y = -0.012f * scaleX;
             tempScoreShadow1.localPosition = pos1Shadow;
 
-            float xPos2Shadow = -0.012f * scaleY;
             Vector3 pos2Shadow = tempScoreShadow2.localPosition;
-            pos2Shadow.x = xPos2Shadow;
+            pos2Shadow.x = -0.012f * scaleX;
             tempScoreShadow2.localPosition = pos2Shadow;
 
-            float yPos3Shadow = 0.012f * scaleY;
             Vector3 pos3Shadow = tempScoreShadow3.localPosition;
-            pos3Shadow.y = yPos3Shadow;
+            pos3Shadow.y = 0.012f * scaleX;
             tempScoreShadow3.localPosition = pos3Shadow;
         }
     }
