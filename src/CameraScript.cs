@@ -141,9 +141,8 @@ public class CameraScript : MonoBehaviour
                 this.targetScript.volumeFactor = Mathf.Min(1f, Mathf.Max(0.3f, (Vector3.Distance(this.transform.position, this.target.position) * 0.2f)));
                 if ((!(this.mode)))
                 {
-                    float yawAngle = (this.camAxis.y >= 0f) ? (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f)) ) : (180f - (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f)))) ;
                     Vector3 follower2Angles = this.follower2.localEulerAngles;
-                    follower2Angles.y = yawAngle;
+                    follower2Angles.y = (this.camAxis.y >= 0f) ? (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f)) ) : (180f - (this.camAxis.x * (90f - ((90f * Mathf.Abs(this.camAxis.y)) * 0.5f))));
                     this.follower2.localEulerAngles = follower2Angles;
                     follower2Angles = this.follower2.localEulerAngles;
                     follower2Angles.x = this.angle;
@@ -263,9 +262,8 @@ public class CameraScript : MonoBehaviour
                 this.moveLerp = Mathf.Clamp((Mathf.Abs(this.camAxis.x) * 10f), 1f, 10f);
                 if (this.targetScript.oneGrounded)
                 {
-                    float shakeAngle = this.follower2.localEulerAngles.x + (Mathf.Sin((Time.time * 40f)) * 0.05f) * Mathf.Min(1f, Mathf.Abs((this.targetScript.forwardSpeed / 80f)));
                     Vector3 follower2Angles = this.follower2.localEulerAngles;
-                    follower2Angles.x = shakeAngle;
+                    follower2Angles.x = this.follower2.localEulerAngles.x + (Mathf.Sin((Time.time * 40f)) * 0.05f) * Mathf.Min(1f, Mathf.Abs((this.targetScript.forwardSpeed / 80f)));
                     this.follower2.localEulerAngles = follower2Angles;
                 }                
                 RaycastHit hit = default(RaycastHit);
